@@ -82,5 +82,6 @@ public class Game : MonoBehaviour
 
     public void PlaySound(AudioClip clip)
     {
+        aSource.PlayOneShot(clip);
     }
 }

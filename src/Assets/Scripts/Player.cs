@@ -70,7 +70,7 @@ public class Player : MonoBehaviour
 
         anim.SetFloat("walkSpeed", Mathf.Abs(moveDirection.x));
         anim.SetBool("grounded", grounded);
-        anim.ResetTrigger("Jump");
+        anim.ResetTrigger("jump");
 
         if (moveDirection.x < 0)
         {
