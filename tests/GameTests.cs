@@ -131,7 +131,7 @@ public class GameTests
     [Fact]
     public void ABumpKnocksTheCrownOff()
     {
-        Play("Game LoadLevel Level", "touch Player1 Crown", "wait 0.6", "touch Player2 Player1");
+        Play("Game LoadLevel Level", "touch Player1 Crown", "touch Player2 Player1", "wait 0.6", "touch Player2 Player1");
         var crown = Crown.instance;
         var wearer = Find<Player>("Player1");
         var points = wearer.points;
@@ -141,7 +141,7 @@ public class GameTests
         Run("touch Player1 Player2", "touch Player2 Crown", "wait 2");
         Assert.Equal(points, wearer.points);
         Assert.Null(crown.transform.parent);
-        Run("touch Player2 Crown");
+        Run("touch Player2 Crown", "touch Player1 Player2");
         Assert.Same(GameObject.Find("Player2").transform.Find("Head"), crown.transform.parent);
     }
 

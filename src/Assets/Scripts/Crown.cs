@@ -76,6 +76,7 @@ public class Crown : MonoBehaviour
         if (canGetDropped)
         {
             pickedUp = false;
+            canGetDropped = false;
             transform.parent.GetComponentInParent<Player>().CancelInvoke("AddPoint");
             transform.parent = null;
             rb.isKinematic = false;

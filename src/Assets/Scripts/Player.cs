@@ -141,7 +141,7 @@ public class Player : MonoBehaviour
             if (collision.gameObject.GetComponent<Player>().hasCrown)
             {
                 Crown.instance.GetDropped();
-                collision.gameObject.GetComponent<Player>().hasCrown = false;
+                collision.gameObject.GetComponent<Player>().hasCrown = Crown.instance.pickedUp;
             }
         }
     }
