@@ -60,7 +60,7 @@ public class Crown : MonoBehaviour
     {
         pickedUp = true;
         collision.gameObject.GetComponent<Player>().hasCrown = true;
-        transform.parent = collision.gameObject.transform.Find("Head").transform;
+        transform.parent = collision.gameObject.transform.Find("Head");
         canCollide = false;
         rb.isKinematic = true;
         transform.localPosition = new Vector3(Random.Range(-0.5f, 0.5f), 0.5f, 0f);
