@@ -152,8 +152,7 @@ public class Player : MonoBehaviour
         {
             print("YOU WON!");
             Time.timeScale = 0;
-            var victoryScreens = Resources.FindObjectsOfTypeAll<Victory>();
-            var victoryScreen = victoryScreens[0];
+            var victoryScreen = Resources.FindObjectsOfTypeAll<Victory>()[0];
             victoryScreen.gameObject.SetActive(true);
             victoryScreen.VictoryWasHad(playerId + 1);
         }
